@@ -1,0 +1,11 @@
+public enum ENEMY_STATE {
+  IDLE,
+  CREATE,
+  WALK,
+  WIN,
+  WATER,
+  WATER_MOVE,
+  DIE,
+  DIE_MOVE,
+  DIE_DESTROY
+}

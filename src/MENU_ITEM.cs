@@ -1,0 +1,9 @@
+public enum MENU_ITEM {
+  IDLE,
+  MAIN,
+  CHARECTER_WAIT,
+  CHARECTER,
+  POWER,
+  TIME,
+  CART,
+}

@@ -1,0 +1,9 @@
+public enum PLAYER_STATE {
+  IDLE,
+  WAIT,
+  PLAY,
+  WIN,
+  WATER,
+  DIE,
+  END
+}

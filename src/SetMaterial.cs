@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class SetMaterial : MonoBehaviour {
+
+	public bool side;
+	
+	/// <summary>
+	/// Start this instance.
+	/// </summary>
+	void Start () {
+		// The renderer needs at least two shared materials. Each copy tiles its texture by world
+		// scale so the texture keeps its size on scaled blocks.
+		Material[] mts = new Material[2];
+		Vector3 v = transform.lossyScale;
+
+		mts [0] = new Material (Shader.Find ("Diffuse"));
+		mts [0].mainTexture = GetComponent<Renderer>().sharedMaterials[0].mainTexture;
+		mts[0].mainTextureScale = new Vector2(v.x, v.y);
+		mts [0].color = GetComponent<Renderer>().sharedMaterials[0].color;
+		
+		mts [1] = new Material (Shader.Find ("Diffuse"));
+		mts [1].mainTexture = GetComponent<Renderer>().sharedMaterials[1].mainTexture;
+		float o = v.y;
+		float t = v.x;
+		// Side swaps the tiling axes of the second material only.
+		if (side) {
+			o = v.x;
+			t = v.y;
+		}
+		mts[1].mainTextureScale = new Vector2(o, t);
+		mts [1].color = GetComponent<Renderer>().sharedMaterials[1].color;
+
+		GetComponent<Renderer>().sharedMaterials = mts;
+	}
+}
