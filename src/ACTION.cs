@@ -1,0 +1,9 @@
+public enum ACTION {
+  none,
+  touch,
+  left,
+  right,
+  forward,
+  back,
+  bomb
+}

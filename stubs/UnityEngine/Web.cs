@@ -1,0 +1,68 @@
+// Stand-in for the Unity engine's web requests (real HTTP through .NET's client, which honours
+// http_proxy) and for the phone: AndroidJavaObject keeps a record of each call made to the device
+// and the game's Android plugin.
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+	}
+
+	public class WWW
+	{
+		readonly Task task;
+		public string url { get; private set; }
+		public string text { get; private set; } = string.Empty;
+		public string error { get; private set; }
+		public bool isDone { get { return task.IsCompleted; } }
+
+		public WWW(string url) : this(url, null) { }
+		public WWW(string url, WWWForm form)
+		{
+			this.url = url;
+			task = Task.Run(async () =>
+			{
+				try
+				{
+					using (HttpClient client = new HttpClient())
+					{
+						client.Timeout = System.TimeSpan.FromSeconds(10);
+						HttpResponseMessage resp = form == null
+							? await client.GetAsync(url)
+							: await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+						text = await resp.Content.ReadAsStringAsync();
+						if (!resp.IsSuccessStatusCode) error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+					}
+				}
+				catch (System.Exception e) { error = e.Message; }
+			});
+		}
+	}
+
+	public class AndroidJavaObject : System.IDisposable
+	{
+		public struct Record
+		{
+			public string Class;
+			public string Method;
+			public object[] Args;
+		}
+
+		// Every call made to the device, in order.
+		public static readonly List<Record> Calls = new List<Record>();
+		readonly string className;
+
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public void Call(string methodName, params object[] args)
+		{
+			Calls.Add(new Record { Class = className, Method = methodName, Args = args });
+			Debug.Log("[device] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+		}
+		public void Dispose() { }
+	}
+}
