@@ -24,7 +24,9 @@ public static class Program
 			try { Command(w); }
 			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine("? " + line); }
 			if (w[0] == "quit") return;
-			if (scene != Application.loadedLevelName) Console.WriteLine("Scene: " + Application.loadedLevelName);
+			if (scene == Application.loadedLevelName) continue;
+			Engine.Step();
+			Console.WriteLine("Scene: " + Application.loadedLevelName);
 		}
 	}
 
@@ -81,7 +83,7 @@ public static class Program
 		return false;
 	}
 
-	static Vector3 ToScreen(Vector3 world)
+	public static Vector3 ToScreen(Vector3 world)
 	{
 		Camera cam = Camera.main;
 		Vector3 local = Quaternion.Inverse(cam.transform.rotation) * (world - cam.transform.position);

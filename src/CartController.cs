@@ -482,7 +482,7 @@ public class CartController : MonoBehaviour
 		}
 
 		string errorData = string.Empty;
-		if(errorCode > 0 && errorCode <= 8)
+		if(code > 0 && code <= 8)
 		{
 			string strCode = string.Format("cart_{0:D2}", code);
 			LangXML langXML = new LangXML ();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
 
 /// <summary>
@@ -101,9 +102,17 @@ public static bool Active = false;
     {
         string decorations = string.Empty;
         
-    	if(!Active)
+    	if(!Active || !IsSignIn)
             return decorations;
-            
+
+        Social.LoadAchievements((IAchievement[] achievements) =>
+        {
+            foreach (IAchievement achievement in achievements)
+            {
+                if (achievement.completed)
+                    decorations += achievement.id + "\n";
+            }
+        });
         return decorations;
     }
 

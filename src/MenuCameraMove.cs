@@ -252,9 +252,8 @@ public class MenuCameraMove : MonoBehaviour
 		SetMenu(MENU_ITEM.CHARECTER);
 		
 		GameObject[] playerObjs	= GameObject.FindGameObjectsWithTag("Player");
-		// One slot per object tagged Player. The maximum is Length*3, which is one slot past the
-		// last index, Length-1.
-		ItemAreaXMax			= playerObjs.Length * 3;
+		// One slot per object tagged Player, up to the last index, Length-1.
+		ItemAreaXMax			= (playerObjs.Length - 1) * 3;
 		transform.position		= new Vector3(GameDataManager.CurrentCharacter * 3, 0, 0);
 
 		SetNameCostActive(true);
@@ -295,8 +294,8 @@ public class MenuCameraMove : MonoBehaviour
 	{
 		SetMenu(MENU_ITEM.POWER);
 		
-		// Allows indices 0 to 10, so Powers needs at least 11 entries.
-		ItemAreaXMax			= 10 * 3;
+		// Allows indices 0 to 9, one per entry of Powers.
+		ItemAreaXMax			= 9 * 3;
 		transform.position		= new Vector3(GameDataManager.CurrentPower * 3, 0, 0);
 		screen_event_type		= SCREEN_EVENT_TYPE.WAIT;
 	}
@@ -338,8 +337,8 @@ public class MenuCameraMove : MonoBehaviour
 	{
 		SetMenu(MENU_ITEM.TIME);
 		
-		// Allows indices 0 to 11, so Times needs at least 12 entries.
-		ItemAreaXMax			= 11 * 3;
+		// Allows indices 0 to 10, one per entry of Times.
+		ItemAreaXMax			= 10 * 3;
 		transform.position		= new Vector3(GameDataManager.CurrentTime * 3, 0, 0);
 		screen_event_type		= SCREEN_EVENT_TYPE.WAIT;
 	}
@@ -370,7 +369,7 @@ public class MenuCameraMove : MonoBehaviour
 
 	void SetTimeText()
 	{
-		// Shown as 10 minus the index, so index 0 shows "10sec" and index 11 would show "-1sec".
+		// Shown as 10 minus the index, so index 0 shows "10sec" and index 10 shows "0sec".
 		int index	= 10 - GameDataManager.CurrentTime;
 		TimeText.text	= index.ToString() + "sec";
 	}

@@ -700,9 +700,11 @@ public class PlayerController : MonoBehaviour {
 	
 	public void PlusHeight()
 	{
+		height += 1f;
 	}
 	
 	public void MinusHeight()
 	{
+		height -= 1f;
 	}
 }

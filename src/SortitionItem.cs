@@ -86,9 +86,8 @@ public class SortitionItem : MonoBehaviour {
 	private void SetData() {
 		switch (items [selectItem].Section) {
 		case 1:
-			// Prefab index is Item, but the unlock index is Item + 2; Item 2 unlocks
-			// Characters[4].
-			GameDataManager.Characters [items [selectItem].Item + 2] = true;
+			// The unlock index is the prefab index shown, Item.
+			GameDataManager.Characters [items [selectItem].Item] = true;
 			break;
 		case 2:
 			// Powers is indexed by Item, while the shown item is labelled Item + 1.

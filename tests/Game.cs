@@ -1,6 +1,9 @@
 // Shared start for the tests: the scenes of play/, a fresh engine, save folder and game state
 // for each test, offline or online through the game server stand-in as the proxy.
 using System;
+using System.Linq;
+using System.Collections.Generic;
+using System.Reflection;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -26,8 +29,8 @@ public static class Game
 		Engine.Reset();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Application.systemLanguage = SystemLanguage.English;
-		typeof(GameDataManager).TypeInitializer.Invoke(null, null);
-		typeof(GPGSManager).TypeInitializer.Invoke(null, null);
+		Restore(typeof(GameDataManager));
+		Restore(typeof(GPGSManager));
 		GPGSManager.IsSignIn = false;
 		GPGSManager.LoginFail = false;
 		PlayGamesPlatform.Instance.SignOut();
@@ -45,6 +48,21 @@ public static class Game
 		WebRequest.DefaultWebProxy = proxy;
 	}
 
+	static readonly Dictionary<FieldInfo, object> initial = new Dictionary<FieldInfo, object>();
+
+	// Puts a class's static fields back as they first were (the game's state at start).
+	public static void Restore(Type type)
+	{
+		foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			if (f.IsLiteral) continue;
+			if (!initial.ContainsKey(f)) initial[f] = Copy(f.GetValue(null));
+			f.SetValue(null, Copy(initial[f]));
+		}
+	}
+
+	static object Copy(object value) { return value is Array a ? a.Clone() : value; }
+
 	static string First(Microsoft.AspNetCore.Builder.WebApplication app)
 	{
 		foreach (string url in app.Urls) return url;
@@ -58,6 +76,23 @@ public static class Game
 	}
 
 	public static GameObject Find(string name) { return GameObject.Find(name); }
+
+	public static T Get<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
+
+	public static string Text(string name) { return Get<UnityEngine.UI.Text>(name).text; }
+
+	// Steps frames until the condition holds, giving the web requests real time to answer.
+	public static void Until(Func<bool> done, float seconds = 10f)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++)
+		{
+			Engine.Step();
+			System.Threading.Thread.Sleep(1);
+		}
+		Assert.True(done(), "not reached in " + seconds + " s");
+	}
+
+	public static int Calls(string method) { return AndroidJavaObject.Calls.FindAll(c => c.Method == method).Count; }
 
 	public static void Press(string name) { Assert.True(Program.Press(name), "nothing to press: " + name); }
 

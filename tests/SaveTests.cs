@@ -21,7 +21,7 @@ public class SaveTests
 
 		string file = Application.persistentDataPath + "/PlayerData.dat";
 		Assert.DoesNotContain("4321", File.ReadAllText(file));
-		typeof(GameDataManager).TypeInitializer.Invoke(null, null);
+		Game.Restore(typeof(GameDataManager));
 		GameDataManager.ReadData();
 		Assert.Equal(12, GameDataManager.Level);
 		Assert.Equal(4321, GameDataManager.CoinCount);
