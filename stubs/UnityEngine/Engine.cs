@@ -31,7 +31,7 @@ namespace UnityEngine
 		// Ends everything: objects, coroutines, time, input and the quit flag. Scenes stay registered.
 		public static void Reset()
 		{
-			foreach (GameObject go in objects) go.destroyed = true;
+			foreach (GameObject go in objects.ToList()) Kill(go);
 			objects.Clear();
 			coroutines.Clear();
 			toDestroy.Clear();
