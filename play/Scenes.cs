@@ -400,7 +400,7 @@ public static class Scenes
 		Grid grid = floor.AddComponent<Grid>();
 		grid.gridWorldSize = new Vector2(10, 10);
 		GameObject coin = Obj("Coin", tag: "COIN");
-		Box(coin, 0.6f, 0.6f, 0.6f, 0.3f);
+		Box(coin, 0.5f, 0.4f, 0.5f, 0.2f);
 		Rigidbody coinBody = coin.AddComponent<Rigidbody>();
 		coinBody.useGravity = false;
 		coinBody.isKinematic = true;

@@ -286,15 +286,13 @@ namespace UnityEngine
 			}
 		}
 
-		// One frame: time, physics and its messages, Start, Update, coroutines, then destroys and a
+		// One frame: time, Start, physics and its messages, Update, coroutines, then destroys and a
 		// pending scene load at the end of the frame.
 		public static void Step()
 		{
 			Frame++;
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Physics.Step(Time.deltaTime);
-			Input.MouseDownMessage();
 			List<GameObject> live = SceneObjects().Where(g => g.activeInHierarchy).ToList();
 			foreach (GameObject go in live)
 				foreach (Component c in go.components.ToList())
@@ -303,6 +301,8 @@ namespace UnityEngine
 						mb.started = true;
 						Call(mb, "Start", null);
 					}
+			Physics.Step(Time.deltaTime);
+			Input.MouseDownMessage();
 			foreach (GameObject go in live)
 				foreach (Component c in go.components.ToList())
 					if (c is MonoBehaviour mb && mb.enabled && mb.started && go.activeInHierarchy && !go.destroyed)
