@@ -269,7 +269,7 @@ public static class Scenes
 		handle.Messages = new[] { "OnHandleExit" };
 		handle.Reset = true;
 		sortition.Sound = Clip("draw");
-		sortition.Handle = Obj("Handle", machine.transform).transform;
+		sortition.Handle = Obj("Lever", machine.transform).transform;
 		sortition.Item1 = Obj("Item1", machine.transform, 0, 2, 0).transform;
 		sortition.Item2 = Obj("Item2", machine.transform, 0, 1, 0).transform;
 		sortition.ButtonHandle = Btn("Handle", draw.transform, sortition.OnHandle);
@@ -406,12 +406,9 @@ public static class Scenes
 		coinBody.isKinematic = true;
 		coin.AddComponent<Coin>();
 		grid.Coin = Engine.Prefab(coin);
-		for (int i = -5; i <= 5; i++)
-		{
-			Block("Wall", "WALL", -5, i);
-			Block("Wall", "WALL", 5, i);
-			if (i > -5 && i < 5) Block("Wall", "WALL", i, -5);
-		}
+		Block("Wall", "WALL", -5, 0).transform.localScale = new Vector3(1, 1, 11);
+		Block("Wall", "WALL", 5, 0).transform.localScale = new Vector3(1, 1, 11);
+		Block("BottomWall", "WALL", 0, -5).transform.localScale = new Vector3(9, 1, 1);
 		foreach (var p in new[] { (2, 2), (-2, -1), (3, -3) })
 		{
 			GameObject wood = Block("Wood", "WOOD", p.Item1, p.Item2);

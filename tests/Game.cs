@@ -82,9 +82,10 @@ public static class Game
 	public static string Text(string name) { return Get<UnityEngine.UI.Text>(name).text; }
 
 	// Steps frames until the condition holds, giving the web requests real time to answer.
-	public static void Until(Func<bool> done, float seconds = 10f)
+	public static void Until(Func<bool> done, float seconds = 15f)
 	{
-		for (int i = 0; i < seconds * 60 && !done(); i++)
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!done() && clock.Elapsed.TotalSeconds < seconds)
 		{
 			Engine.Step();
 			System.Threading.Thread.Sleep(1);

@@ -62,7 +62,7 @@ public class MenuTests
 		GameDataManager.WriteData();
 		Reload();
 		Game.Load("StartLogo");
-		Game.Until(() => Application.loadedLevelName == "MainMenu", 20);
+		Game.Until(() => Application.loadedLevelName == "MainMenu");
 		Assert.True(GPGSManager.IsSignIn);
 		Assert.Equal(777, GameDataManager.CoinCount);
 		Game.NoErrors();
