@@ -13,7 +13,7 @@ public static class Program
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Scenes.Register();
 		Engine.Load("StartLogo");
-		Engine.Wait(0.5f);
+		Wait(0.5f);
 		Console.WriteLine("Scene: " + Application.loadedLevelName + ". Type a command (show lists what one can press).");
 		string line;
 		while (!Application.isQuit && (line = Console.ReadLine()) != null)
@@ -43,7 +43,7 @@ public static class Program
 				break;
 			case "press": Press(string.Join(" ", w.Skip(1))); break;
 			case "key": Engine.Key(KeyCode.Escape); break;
-			case "wait": Engine.Wait(F(w[1])); break;
+			case "wait": Wait(F(w[1])); break;
 			case "focus":
 				Engine.Broadcast("OnApplicationFocus", w[1] == "on");
 				Engine.Step();
@@ -57,6 +57,16 @@ public static class Program
 			case "show": Show(); break;
 			case "quit": break;
 			default: Console.WriteLine("Commands: tap X Y | swipe X1 Y1 X2 Y2 | press NAME | key escape | wait SECONDS | focus off|on | send NAME METHOD [TEXT] | show | quit"); break;
+		}
+	}
+
+	// Frames at about five times real speed, so that web requests get their time to answer.
+	static void Wait(float seconds)
+	{
+		for (int i = 0; i < seconds * 60 && !Application.isQuit; i++)
+		{
+			Engine.Step();
+			System.Threading.Thread.Sleep(3);
 		}
 	}
 

@@ -50,6 +50,16 @@ public class EndTests
 		Engine.Wait(0.1f);
 		Assert.True(Game.Find("LevelFinish").activeSelf);
 
+		Level.Start(2, enemies: false);
+		GameObject enemy = (GameObject)Object.Instantiate(Game.Get<EnemyHome>("EnemyHome").Enemy, new Vector3(-4, 0.1f, -4), Quaternion.identity);
+		GameController.GC.MEnemyHome = 0;
+		GameController.GC.MEnemy = 100;
+		Engine.Step();
+		Assert.False(Game.Find("EndScreen"));
+		Object.Destroy(enemy);
+		Engine.Wait(0.1f);
+		Assert.True(Game.Find("LevelFinish").activeSelf);
+
 		Level.Start(4, enemies: false);
 		GameController.GC.EnemyBCount = 1;
 		Engine.Step();
