@@ -62,7 +62,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		public string playing;
 		public AnimationState this[string name]
 		{
 			get
@@ -71,16 +70,15 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public void CrossFade(string name, float fadeLength) { playing = name; }
+		public void CrossFade(string name, float fadeLength) { }
 	}
 
 	public class Animator : Behaviour
 	{
 		public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public readonly List<string> triggers = new List<string>();
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
-		public void SetTrigger(string name) { triggers.Add(name); }
+		public void SetTrigger(string name) { }
 	}
 
 	public class AudioClip : Object { }

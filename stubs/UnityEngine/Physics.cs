@@ -279,7 +279,7 @@ namespace UnityEngine
 		public bool updatePosition = true;
 		bool stopped;
 		bool hasDestination;
-		public Vector3 destination;
+		Vector3 destination;
 
 		public bool SetDestination(Vector3 target) { destination = target; hasDestination = true; return true; }
 		public void Stop() { stopped = true; }
