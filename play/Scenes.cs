@@ -195,6 +195,7 @@ public static class Scenes
 	static void SelectLevel()
 	{
 		GameObject cam = Camera("Main Camera", null, 0, 0, -10);
+		cam.GetComponent<Camera>().orthographicSize = 11f;
 		LevelCameraMove move = cam.AddComponent<LevelCameraMove>();
 		move.CloseWindow = CloseWindow(cam);
 
