@@ -216,11 +216,12 @@ namespace UnityEngine
 		{
 			var now = new HashSet<(Collider, Collider)>();
 			var boxes = live.ToDictionary(c => c, c => c.bounds);
+			var bodied = new HashSet<Collider>(live.Where(c => c.body != null));
 			for (int i = 0; i < live.Count; i++)
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					Collider a = live[i], b = live[j];
-					if (a.gameObject == b.gameObject || (a.body == null && b.body == null)) continue;
+					if (a.gameObject == b.gameObject || (!bodied.Contains(a) && !bodied.Contains(b))) continue;
 					if (!boxes[a].Touches(boxes[b], 1e-3f)) continue;
 					now.Add((a, b));
 					if (contacts.Contains((a, b))) continue;
