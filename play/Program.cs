@@ -78,7 +78,12 @@ public static class Program
 			Button button = go.GetComponent<Button>();
 			if (button != null && button.interactable && button.onClick != null)
 			{
-				button.onClick();
+				try { button.onClick(); }
+				catch (Exception e)
+				{
+					Engine.Errors.Add(e);
+					Console.WriteLine("Exception in " + button.onClick.Method.DeclaringType.Name + "." + button.onClick.Method.Name + ": " + e);
+				}
 				Engine.Step();
 				return true;
 			}

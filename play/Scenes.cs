@@ -160,7 +160,7 @@ public static class Scenes
 		Transform shop = menu.Canvas[4].transform;
 		shop.gameObject.AddComponent<WebData>();
 		CartController cart = shop.gameObject.AddComponent<CartController>();
-		cart.Messages = Enumerable.Range(0, 7).Select(i => Label("CartText" + i, shop)).ToArray();
+		cart.Messages = Enumerable.Range(0, 4).Select(i => Label("CartText" + i, shop)).ToArray();
 		cart.CostText = Enumerable.Range(0, 6).Select(i => Label("Price" + i, shop)).ToArray();
 		cart.BuyButtons = new[] { Btn("BuyLion", shop, cart.OnCharacter01), Btn("BuyGiraffe", shop, cart.OnCharacter02), Btn("BuyRobot", shop, cart.OnCharacter03) };
 		Btn("BuyAllset", shop, cart.OnBomb01);
@@ -168,8 +168,9 @@ public static class Scenes
 		Btn("BuyTimeset", shop, cart.OnBomb03);
 		Btn("CartClose", shop, menu.OnCartClose);
 		cart.GPGSDlg = Obj("SignInDialog", shop, active: false);
-		Btn("DialogSignIn", cart.GPGSDlg.transform, cart.OnGPGSLgin);
-		Btn("DialogCancel", cart.GPGSDlg.transform, cart.OnCancel);
+		cart.Messages = cart.Messages.Concat(new[] { Label("CartText4", cart.GPGSDlg.transform),
+			Label("CartText5", Btn("DialogSignIn", cart.GPGSDlg.transform, cart.OnGPGSLgin).transform),
+			Label("CartText6", Btn("DialogCancel", cart.GPGSDlg.transform, cart.OnCancel).transform) }).ToArray();
 		cart.CartMsg = Obj("CartMessage", shop, active: false);
 		cart.MsgText = Label("CartMessageText", cart.CartMsg.transform);
 		Btn("CartMessageClose", cart.CartMsg.transform, cart.OnCartMsgClose);
@@ -194,10 +195,10 @@ public static class Scenes
 
 	static void SelectLevel()
 	{
-		GameObject cam = Camera("Main Camera", null, 0, 0, -10);
-		cam.GetComponent<Camera>().orthographicSize = 11f;
-		LevelCameraMove move = cam.AddComponent<LevelCameraMove>();
-		move.CloseWindow = CloseWindow(cam);
+		GameObject camRoot = Obj("LevelCamera");
+		Camera("Main Camera", camRoot.transform, 0, 0, -10).GetComponent<Camera>().orthographicSize = 11f;
+		LevelCameraMove move = camRoot.AddComponent<LevelCameraMove>();
+		move.CloseWindow = CloseWindow(camRoot);
 
 		GameObject button = Obj("LevelButton");
 		button.AddComponent<SpriteRenderer>();
@@ -232,9 +233,9 @@ public static class Scenes
 		gift.CoinText = Label("Coins", buttons.transform);
 		gift.AsideText = Label("Aside", buttons.transform);
 		gift.TreasureText = Label("TreasureTime", buttons.transform);
-		gift.SortitionText = Label("DrawText", buttons.transform);
 		gift.ButtonGift = Btn("Chest", buttons.transform, gift.OnButtonGift);
 		gift.ButtonSortition = Btn("Draw", buttons.transform, gift.OnButtonSortition);
+		gift.SortitionText = Label("DrawText", gift.ButtonSortition.transform);
 		gift.ButtonAds = Btn("Ad", buttons.transform, gift.OnButtonAds);
 		Btn("Next", buttons.transform, gift.OnButtonNext);
 
@@ -389,9 +390,9 @@ public static class Scenes
 		game.MTime = n == 1 ? 0 : 90 + 30 * (n % 3);
 		game.Charaters = Enumerable.Range(1, Characters.Length - 1).Select(Player).ToArray();
 
-		GameObject cam = Camera("Main Camera", null, 0, 10, -8);
-		cam.transform.localEulerAngles = new Vector3(55, 0, 0);
-		cam.AddComponent<GameCameraMove>();
+		GameObject rig = Obj("CameraRig");
+		Camera("Main Camera", rig.transform, 0, 10, -8).transform.localEulerAngles = new Vector3(55, 0, 0);
+		rig.AddComponent<GameCameraMove>();
 
 		// The field: floor with coins, a border of walls, wood and iron.
 		GameObject floor = Obj("Floor", null, 0, -0.5f, 0, "GROUND");
@@ -456,9 +457,10 @@ public static class Scenes
 		Box(bridge.BridgeGate, 0.9f, 1, 0.9f, 0.3f);
 		bridge.Switch = SwitchOn(bridgeRoot.transform, 2, -2, true);
 
-		// The far side: an elevator with its switch, a drum road down to the water.
-		GameObject far = Obj("FarGround", null, 0, -0.5f, 8, "GROUND");
-		Box(far, 11, 1, 3);
+		// The far side: an elevator with its switch in a shaft the ground leaves open at (3, 8), a
+		// drum road down to the water.
+		foreach (var g in new[] { (-1.5f, 8f, 8f, 3f), (4.5f, 8f, 2f, 3f), (3f, 7f, 1f, 1f), (3f, 9f, 1f, 1f) })
+			Box(Obj("FarGround", null, g.Item1, -0.5f, g.Item2, "GROUND"), g.Item3, 1, g.Item4);
 		GameObject lift = Obj("Elevator", null, 3, 0, 8, "ELEVATOR");
 		Box(lift, 0.95f, 1, 0.95f, -0.5f);
 		Elevator elevator = lift.AddComponent<Elevator>();

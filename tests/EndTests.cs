@@ -92,17 +92,19 @@ public class EndTests
 	public void TheCameraFollowsThePlayerInsideItsArea()
 	{
 		Level.Start(2, enemies: false);
-		Transform cam = Camera.main.transform;
+		Transform rig = Object.FindObjectOfType<GameCameraMove>().transform;
 		Level.Swipe(300, 0);
 		Level.Tap();
 		Engine.Wait(2f);
-		Assert.Equal(Level.Player.x, cam.position.x, 2);
-		Assert.Equal(Level.Player.z, cam.position.z, 2);
-		Assert.Equal(10f, cam.position.y);
+		Assert.Equal(Level.Player.x, rig.position.x, 2);
+		Assert.Equal(Level.Player.z, rig.position.z, 2);
+		Vector3 seen = Program.ToScreen(Level.Player);
+		Assert.InRange(seen.x, 0f, Screen.width);
+		Assert.InRange(seen.y, 0f, Screen.height);
 		Level.Swipe(-300, -300);
 		Level.Tap();
 		Engine.Wait(2f);
-		Assert.Equal(-3f, cam.position.z, 2);
+		Assert.Equal(-3f, rig.position.z, 2);
 		Game.NoErrors();
 	}
 

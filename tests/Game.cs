@@ -36,6 +36,7 @@ public static class Game
 		PlayGamesPlatform.Instance.SignOut();
 		Environment.SetEnvironmentVariable("PLAYGAMES_ID", player);
 		Environment.SetEnvironmentVariable("PLAYGAMES_NAME", player == null ? null : "Tester");
+		Environment.SetEnvironmentVariable("ANDROID_ACCOUNT", null);
 		OnePF.OpenIAB.paid = false;
 		BannerAds.Ads = false;
 		AndroidJavaObject.Calls.Clear();

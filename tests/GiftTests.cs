@@ -19,6 +19,7 @@ public class GiftTests
 		Assert.StartsWith("12:", Game.Text("TreasureTime"));
 		Assert.False(GameDataManager.Gift);
 		Assert.False(Game.Find("Draw"));
+		Assert.False(Game.Find("DrawText"));
 		Engine.Wait(1.5f);
 		Assert.False(Game.Find("Ad"));
 		GameDataManager.GiftTime = DateTime.Now.AddMinutes(-21);

@@ -5,8 +5,8 @@ using Xunit;
 
 public class LevelTests
 {
-	// Job 15: mission text from the level's goals; OK places the chosen character and starts the
-	// enemy homes.
+	// Job 15: mission text from the level's goals; a bomb pressed before OK is logged and play
+	// goes on; OK places the chosen character and starts the enemy homes.
 	[Fact]
 	public void OkPlacesTheChosenCharacterAndStartsTheEnemyHomes()
 	{
@@ -15,6 +15,9 @@ public class LevelTests
 		Game.Load("L0001");
 		Assert.Equal("◆Collect 3 coins\n◆No time limit\n", Game.Text("MissionText"));
 		Assert.Empty(GameObject.FindGameObjectsWithTag("ENEMY"));
+		Game.Press("Bomb");
+		Assert.IsType<System.NullReferenceException>(Assert.Single(Engine.Errors));
+		Engine.Errors.Clear();
 		Game.Press("MissionOK");
 		Assert.False(Game.Find("MissionScreen"));
 		Assert.Equal("Cat(Clone)", GameController.GC.PlayerCharacter.name);
@@ -254,7 +257,7 @@ public class LevelTests
 	}
 
 	// A bombed switch swings the bridge open (its gate drowns an enemy, counted) and moves the
-	// elevator, and the player's hop height follows the elevator up and down.
+	// elevator with the player on it, and the player's hop height follows the elevator up and down.
 	[Fact]
 	public void SwitchesMoveTheBridgeAndTheElevator()
 	{
@@ -269,10 +272,13 @@ public class LevelTests
 		Engine.Wait(5f);
 		Assert.Equal(1, GameController.GC.EnemyBCount);
 
+		GameController.GC.PlayerCharacter.transform.position = new Vector3(3, 0, 7);
+		Level.Tap();
 		Level.Bomb(4, 7);
-		Engine.Wait(3.5f);
-		Engine.Wait(1f);
+		Engine.Wait(4.5f);
 		Assert.Equal(1f, Game.Find("Elevator").transform.position.y, 2);
+		Assert.InRange(Level.Player.y, 0.95f, 1.1f);
+		Level.Swipe(-300, 0);
 		Assert.True(HopTop() > 0.9f);
 		Level.Bomb(3, 8, 1f);
 		Engine.Wait(5f);

@@ -41,14 +41,21 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 1, online: with an earlier sign-in the player is signed in again and a newer cloud save
-	// replaces the local one before the menu opens.
+	// Job 1, online: with an earlier sign-in the player is signed in again (a new one registered
+	// with the phone's account) and a newer cloud save replaces the local one before the menu opens.
 	[Fact]
 	public void StartUpOnlineSignsInAgainAndPullsTheCloudSave()
 	{
 		Game.Fresh(online: true, player: "player-start");
-		Game.Load("MainMenu");
-		GPGSManager.SignIn();
+		Environment.SetEnvironmentVariable("ANDROID_ACCOUNT", "tester@example.com");
+		GameDataManager.GPGSLogin = true;
+		GameDataManager.WriteData();
+		Reload();
+		Game.Load("StartLogo");
+		Game.Until(() => Application.loadedLevelName == "MainMenu");
+		Assert.True(GPGSManager.IsSignIn);
+		Assert.Equal("tester@example.com", GameServer.Server.players["player-start"].Mail);
+
 		GameDataManager.CoinCount = 777;
 		GameDataManager.UserTime = DateTime.Now.AddHours(1);
 		Engine.Broadcast("OnApplicationFocus", false);
@@ -345,6 +352,13 @@ public class MenuTests
 		Engine.Wait(1f);
 		Assert.True(Camera.main.transform.position.x > 0f);
 		Assert.Equal(0f, Camera.main.transform.position.x % 3f);
+		Engine.Swipe(200, 900, 900, 900);
+		Engine.Wait(1f);
+		Vector3 two = Program.ToScreen(new Vector3(-4, 0, 0));
+		Assert.InRange(two.x, 0f, Screen.width);
+		Engine.Tap(two.x, two.y);
+		Assert.Equal("WaitLogo", Application.loadedLevelName);
+		Assert.Equal("L0002", GameDataManager.LoadSceneName);
 		Game.NoErrors();
 	}
 

@@ -29,8 +29,10 @@ public class ServiceTests
 		Assert.Equal("Shop", Game.Text("CartText0"));
 		Assert.Equal("$1.99", Game.Text("Price0"));
 		Assert.Equal("$2.99", Game.Text("Price3"));
+		Assert.Null(Game.Find("CartText4"));
 		Game.Press("BuyLion");
 		Assert.True(Game.Find("SignInDialog").activeSelf);
+		Assert.NotNull(Game.Find("CartText6"));
 		Game.Press("DialogSignIn");
 		Game.Until(() => GPGSManager.IsSignIn && !Game.Find("SignInDialog"));
 		Game.Press("BuyLion");

@@ -9,13 +9,13 @@ namespace GameServer
 {
 	public static class Server
 	{
-		class Player
+		internal class Player
 		{
 			public string Mail = string.Empty;
 			public string[] Save;
 		}
 
-		static readonly ConcurrentDictionary<string, Player> players = new ConcurrentDictionary<string, Player>();
+		internal static readonly ConcurrentDictionary<string, Player> players = new ConcurrentDictionary<string, Player>();
 
 		// Starts on 127.0.0.1 (port 0 picks a free one) and gives back the address it listens on.
 		public static async Task<WebApplication> Start(int port)

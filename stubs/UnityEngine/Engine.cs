@@ -19,6 +19,9 @@ namespace UnityEngine
 		static bool running;
 		internal static string pendingScene;
 		internal static AsyncOperation pendingOp;
+		// Messages from the device to an object by name, delivered at the end of the frame, before
+		// a pending scene load.
+		internal static readonly List<Action> deviceMessages = new List<Action>();
 
 		public const float FrameTime = 1f / 60f;
 		public static int Frame { get; private set; }
@@ -35,6 +38,7 @@ namespace UnityEngine
 			objects.Clear();
 			coroutines.Clear();
 			toDestroy.Clear();
+			deviceMessages.Clear();
 			Errors.Clear();
 			pendingScene = null;
 			running = false;
@@ -313,6 +317,8 @@ namespace UnityEngine
 					Advance(co);
 					if (co.done) coroutines.Remove(co);
 				}
+			foreach (Action message in deviceMessages.ToList()) message();
+			deviceMessages.Clear();
 			foreach (Object o in toDestroy.ToList())
 			{
 				if (o is GameObject g) Kill(g);

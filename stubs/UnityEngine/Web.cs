@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's web requests (real HTTP through .NET's client, which honours
 // http_proxy) and for the phone: AndroidJavaObject keeps a record of each call made to the device
-// and the game's Android plugin.
+// and the game's Android plugin, which answers GetAccounts with the account ANDROID_ACCOUNT names.
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -62,6 +62,9 @@ namespace UnityEngine
 		{
 			Calls.Add(new Record { Class = className, Method = methodName, Args = args });
 			Debug.Log("[device] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+			string account = System.Environment.GetEnvironmentVariable("ANDROID_ACCOUNT");
+			if (methodName == "GetAccounts" && account != null)
+				Engine.deviceMessages.Add(() => GameObject.Find((string)args[0])?.SendMessage((string)args[1], account));
 		}
 		public void Dispose() { }
 	}
