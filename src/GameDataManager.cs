@@ -111,6 +111,7 @@ public static class GameDataManager {
 		data.Notify = Notify;
         data.GPGSLogin = GPGSLogin;
         data.UserTime = System.DateTime.Now;
+        UserTime = data.UserTime;
 
         Debug.Log("Serial Write Level = " + data.Level + "," + dm.SaveLevel(Level));
         bf.Serialize (file, data);
@@ -151,6 +152,8 @@ public static class GameDataManager {
         pData.Characters = dm.SaveCharacters (GameDataManager.Characters);
         pData.Powers = dm.SavePowers (GameDataManager.Powers);
         pData.Times = dm.SaveTimes (GameDataManager.Times);
+        pData.Sound = Sound;
+        pData.Notify = Notify;
 
         pData.GPGSLogin = GPGSLogin;
         pData.UserTime = UserTime;

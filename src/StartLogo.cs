@@ -63,17 +63,17 @@ public class StartLogo : MonoBehaviour {
 			Debug.Log ("IsConnect = " + true);
 			if (GameDataManager.GPGSLogin) {
 				Debug.Log ("GPGSLogin = " + true);
-				gpgs = true;
 				GPGSManager.SignIn();
 			}
 		}
+		gpgs = true;
 	}
 	/// <summary>
 	/// Starts the main menu.
 	/// </summary>
 	/// <returns>The main menu.</returns>
 	IEnumerator StartMainMenu() {
-		// With login enabled, waits until CheckNetwork has started sign-in.
+		// With login enabled, waits until CheckNetwork has run (and, online, started sign-in).
 		if (GameDataManager.GPGSLogin) {
 			while (!gpgs) {
 				yield return new WaitForSeconds (2.5f);

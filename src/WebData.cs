@@ -141,6 +141,9 @@ public class WebData : MonoBehaviour {
             wpd.CoinCount = strData[10];
             wpd.Level = strData[11];
             wpd.GPGSLogin = pd.GPGSLogin;
+            wpd.Sound = pd.Sound;
+            wpd.Notify = pd.Notify;
+            wpd.AllEnemyCount = pd.AllEnemyCount;
           }
           else {
             wpd = pd;

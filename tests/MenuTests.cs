@@ -10,13 +10,15 @@ public class MenuTests
 {
 	static void Reload() { Game.Restore(typeof(GameDataManager)); }
 
-	// Job 1, offline: the save is read, the reminder scheduled and stamped, then the menu opens;
-	// a passed reminder time makes the gift ready; with notifications off nothing is scheduled.
+	// Job 1, offline: the save is read, the reminder scheduled and stamped, then the menu opens,
+	// an earlier sign-in too; a passed reminder time makes the gift ready; with notifications off
+	// nothing is scheduled.
 	[Fact]
 	public void StartUpReadsTheSaveSchedulesTheReminderAndOpensTheMenu()
 	{
 		Game.Fresh();
 		GameDataManager.Level = 9;
+		GameDataManager.GPGSLogin = true;
 		GameDataManager.WriteData();
 		Reload();
 		Game.Load("StartLogo");
@@ -49,6 +51,7 @@ public class MenuTests
 		Game.Fresh(online: true, player: "player-start");
 		Environment.SetEnvironmentVariable("ANDROID_ACCOUNT", "tester@example.com");
 		GameDataManager.GPGSLogin = true;
+		GameDataManager.CoinCount = 5;
 		GameDataManager.WriteData();
 		Reload();
 		Game.Load("StartLogo");
@@ -56,17 +59,17 @@ public class MenuTests
 		Assert.True(GPGSManager.IsSignIn);
 		Assert.Equal("tester@example.com", GameServer.Server.players["player-start"].Mail);
 
+		// Another phone of the same player saves later (the server keeps whole seconds) and pushes.
+		string here = Application.persistentDataPath;
+		Application.persistentDataPath = here + "-other";
+		System.Threading.Thread.Sleep(1000);
 		GameDataManager.CoinCount = 777;
-		GameDataManager.UserTime = DateTime.Now.AddHours(1);
 		Engine.Broadcast("OnApplicationFocus", false);
 		WebData web = Game.Get<WebData>("MenuCamera");
 		Game.Until(() => web.GetStatus());
 		Assert.Equal(7, web.GetResult());
 
-		Reload();
-		GameDataManager.GPGSLogin = true;
-		GameDataManager.CoinCount = 5;
-		GameDataManager.WriteData();
+		Application.persistentDataPath = here;
 		Reload();
 		Game.Load("StartLogo");
 		Game.Until(() => Application.loadedLevelName == "MainMenu");

@@ -88,8 +88,8 @@ public class ServiceTests
 	}
 
 	// Job 12: a new player is registered; the save is pushed when focus is lost; an older server
-	// save leaves the local one and a newer one replaces it; purchase checks answer per product;
-	// FALSE fails.
+	// save leaves the local one and a newer one replaces it, keeping the local settings and enemy
+	// count; purchase checks answer per product; FALSE fails.
 	[Fact]
 	public void CloudSaveIsPushedOnSaveAndANewerOneReplacesTheLocal()
 	{
@@ -101,21 +101,26 @@ public class ServiceTests
 		Assert.Equal(2, web.GetResult());
 		GameDataManager.CoinCount = 300;
 		GameDataManager.Level = 4;
-		GameDataManager.UserTime = DateTime.Now;
 		Engine.Broadcast("OnApplicationFocus", false);
 		Game.Until(() => web.GetStatus());
 		Assert.Equal(7, web.GetResult());
 
 		GPGSManager.SignIn();
 		GameDataManager.CoinCount = 10;
+		GameDataManager.Sound = false;
+		GameDataManager.Notify = false;
+		GameDataManager.AllEnemyCount = 9;
 		GameDataManager.UserTime = DateTime.Now.AddHours(1);
 		Post(web, 0);
 		Assert.Equal(1, web.GetResult());
 		Assert.Equal(10, GameDataManager.CoinCount);
+		Assert.False(GameDataManager.Sound || GameDataManager.Notify);
 		GameDataManager.UserTime = DateTime.Now.AddHours(-1);
 		Post(web, 0);
 		Assert.Equal(300, GameDataManager.CoinCount);
 		Assert.Equal(4, GameDataManager.Level);
+		Assert.False(GameDataManager.Sound || GameDataManager.Notify);
+		Assert.Equal(9, GameDataManager.AllEnemyCount);
 
 		var purchase = new Dictionary<string, string> { { "PurchaseState", "0" }, { "ProductId", "lion" }, { "PurchaseToken", "t" } };
 		Post(web, 2, purchase);
