@@ -79,11 +79,7 @@ public static class Program
 			if (button != null && button.interactable && button.onClick != null)
 			{
 				try { button.onClick(); }
-				catch (Exception e)
-				{
-					Engine.Errors.Add(e);
-					Console.WriteLine("Exception in " + button.onClick.Method.DeclaringType.Name + "." + button.onClick.Method.Name + ": " + e);
-				}
+				catch (Exception e) { Engine.Report(button.onClick.Method.DeclaringType.Name + "." + button.onClick.Method.Name, e); }
 				Engine.Step();
 				return true;
 			}

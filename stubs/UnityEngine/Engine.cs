@@ -231,11 +231,14 @@ namespace UnityEngine
 			MethodInfo m = FindMethod(c.GetType(), name, args == null ? 0 : args.Length);
 			if (m == null) return;
 			try { m.Invoke(c, args); }
-			catch (TargetInvocationException e)
-			{
-				Errors.Add(e.InnerException);
-				Console.WriteLine("Exception in " + c.GetType().Name + "." + name + ": " + e.InnerException);
-			}
+			catch (TargetInvocationException e) { Report(c.GetType().Name + "." + name, e.InnerException); }
+		}
+
+		// A script's exception is logged and kept, and the frame goes on.
+		public static void Report(string where, Exception e)
+		{
+			Errors.Add(e);
+			Console.WriteLine("Exception in " + where + ": " + e);
 		}
 
 		// Messages by name, private ones too, to every script on the object.
@@ -269,8 +272,7 @@ namespace UnityEngine
 			try { more = co.routine.MoveNext(); }
 			catch (Exception e)
 			{
-				Errors.Add(e);
-				Console.WriteLine("Exception in coroutine of " + co.owner.GetType().Name + ": " + e);
+				Report("coroutine of " + co.owner.GetType().Name, e);
 				more = false;
 			}
 			if (!more) { co.done = true; return; }
