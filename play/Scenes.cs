@@ -160,17 +160,17 @@ public static class Scenes
 		Transform shop = menu.Canvas[4].transform;
 		shop.gameObject.AddComponent<WebData>();
 		CartController cart = shop.gameObject.AddComponent<CartController>();
-		cart.Messages = Enumerable.Range(0, 4).Select(i => Label("CartText" + i, shop)).ToArray();
+		cart.GPGSDlg = Obj("SignInDialog", shop, active: false);
+		Transform dialog = cart.GPGSDlg.transform;
+		cart.Messages = Enumerable.Range(0, 4).Select(i => Label("CartText" + i, shop)).Concat(new[] { Label("CartText4", dialog),
+			Label("CartText5", Btn("DialogSignIn", dialog, cart.OnGPGSLgin).transform),
+			Label("CartText6", Btn("DialogCancel", dialog, cart.OnCancel).transform) }).ToArray();
 		cart.CostText = Enumerable.Range(0, 6).Select(i => Label("Price" + i, shop)).ToArray();
 		cart.BuyButtons = new[] { Btn("BuyLion", shop, cart.OnCharacter01), Btn("BuyGiraffe", shop, cart.OnCharacter02), Btn("BuyRobot", shop, cart.OnCharacter03) };
 		Btn("BuyAllset", shop, cart.OnBomb01);
 		Btn("BuyPowerset", shop, cart.OnBomb02);
 		Btn("BuyTimeset", shop, cart.OnBomb03);
 		Btn("CartClose", shop, menu.OnCartClose);
-		cart.GPGSDlg = Obj("SignInDialog", shop, active: false);
-		cart.Messages = cart.Messages.Concat(new[] { Label("CartText4", cart.GPGSDlg.transform),
-			Label("CartText5", Btn("DialogSignIn", cart.GPGSDlg.transform, cart.OnGPGSLgin).transform),
-			Label("CartText6", Btn("DialogCancel", cart.GPGSDlg.transform, cart.OnCancel).transform) }).ToArray();
 		cart.CartMsg = Obj("CartMessage", shop, active: false);
 		cart.MsgText = Label("CartMessageText", cart.CartMsg.transform);
 		Btn("CartMessageClose", cart.CartMsg.transform, cart.OnCartMsgClose);
