@@ -103,7 +103,7 @@ public class GiftMainController : MonoBehaviour {
     {
         TimeSpan time = DateTime.Now - adsTime;
         int adsCoin = 0;
-        if (time.Seconds >= 5) {
+        if (time.TotalSeconds >= 5) {
             adsCoin = UnityEngine.Random.Range(90, 180);
         } else {
             adsCoin = UnityEngine.Random.Range(70, 110);
