@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class WebData : MonoBehaviour {
   bool status;
-  string Url = "http://game-server.example/Poopbomb/PoopBomb.php";
+  string Url = "https://game-server.example/Poopbomb/PoopBomb.php";
   int Result = (int)-1;
   string strResult = string.Empty;
 
@@ -80,7 +80,7 @@ public class WebData : MonoBehaviour {
   IEnumerator WaitForRequest(int state, WWW www) {
     yield return www;
 
-    if (www.error == null && (www.url == "http://game-server.example/Poopbomb/PoopBomb.php")) {
+    if (www.error == null && (www.url == "https://game-server.example/Poopbomb/PoopBomb.php")) {
       Result = GetFieldData(state, www.text);
       status = true;
     }

@@ -25,6 +25,7 @@ public static class Game
 			Scenes.Register();
 			registered = true;
 			Debug.Print = false;
+			Environment.SetEnvironmentVariable("GAME_SERVER_CERT", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".cer"));
 		}
 		Engine.Reset();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));

@@ -1,8 +1,13 @@
 // Stand-in for the Unity engine's web requests (real HTTP through .NET's client, which honours
-// http_proxy) and for the phone: AndroidJavaObject keeps a record of each call made to the device
-// and the game's Android plugin, which answers GetAccounts with the account ANDROID_ACCOUNT names.
+// http_proxy and https_proxy; the phone trusts the game server stand-in's certificate, kept in the
+// file GAME_SERVER_CERT names) and for the phone: AndroidJavaObject keeps a record of each call
+// made to the device and the game's Android plugin, which answers GetAccounts with the account
+// ANDROID_ACCOUNT names.
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -29,7 +34,7 @@ namespace UnityEngine
 			{
 				try
 				{
-					using (HttpClient client = new HttpClient())
+					using (HttpClient client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = Trusted }))
 					{
 						client.Timeout = System.TimeSpan.FromSeconds(10);
 						HttpResponseMessage resp = form == null
@@ -41,6 +46,14 @@ namespace UnityEngine
 				}
 				catch (System.Exception e) { error = e.Message; }
 			});
+		}
+
+		// What the phone trusts: a certificate the system trusts, or the game server stand-in's own.
+		static bool Trusted(HttpRequestMessage request, X509Certificate2 cert, X509Chain chain, SslPolicyErrors errors)
+		{
+			string file = System.Environment.GetEnvironmentVariable("GAME_SERVER_CERT");
+			return errors == SslPolicyErrors.None || errors == SslPolicyErrors.RemoteCertificateChainErrors
+				&& file != null && System.IO.File.Exists(file) && cert.RawData.SequenceEqual(System.IO.File.ReadAllBytes(file));
 		}
 	}
 
