@@ -137,13 +137,14 @@ public class EnemyController : MonoBehaviour
 				transform.position = Vector3.MoveTowards( transform.position , diePoint , Time.deltaTime * 0.8f );
 				
 				// Coins carried into water are released at y <= -2, before the kill is counted at
-				// -3.
+				// -3, back where they were picked up.
 				if( transform.position.y <= -2 && coins.Count > 0 )
 				{
 					foreach( GameObject coin in coins )
 					{
 						if( coin != null )
 						{
+							coin.SetActive(true);
 							coin.GetComponent<Rigidbody>().useGravity = true;
 							coin.GetComponent<Rigidbody>().isKinematic = false;
 						}
@@ -317,6 +318,7 @@ public class EnemyController : MonoBehaviour
 					CoinSound();
 				}
 			}
+			coins.Clear();
 			
 			GameCoinCount.GCC.OnSetRestCount();
 			

@@ -256,8 +256,9 @@ public class LevelTests
 		Game.NoErrors();
 	}
 
-	// A bombed switch swings the bridge open (its gate drowns an enemy, counted) and moves the
-	// elevator with the player on it, and the player's hop height follows the elevator up and down.
+	// A bombed switch swings the bridge open (its gate drowns an enemy, counted, and the coin it
+	// carried is put back) and moves the elevator with the player on it, and the player's hop
+	// height follows the elevator up and down.
 	[Fact]
 	public void SwitchesMoveTheBridgeAndTheElevator()
 	{
@@ -268,9 +269,15 @@ public class LevelTests
 		Assert.NotNull(Game.Find("BridgeGate"));
 		Engine.Wait(1f);
 		Assert.True(Game.Find("Plank").transform.localEulerAngles.x > 270f);
-		Object.Instantiate(Game.Get<EnemyHome>("EnemyHome").Enemy, new Vector3(0, 0.1f, 6), Quaternion.identity);
+		GameObject coin = GameObject.FindGameObjectsWithTag("COIN").First(c => c.transform.position == new Vector3(-4, 0, 2));
+		GameObject enemy = (GameObject)Object.Instantiate(Game.Get<EnemyHome>("EnemyHome").Enemy, new Vector3(-4, 0.1f, 2), Quaternion.identity);
+		Engine.Step();
+		Assert.False(coin.activeSelf);
+		enemy.transform.position = new Vector3(0, 0.1f, 6);
 		Engine.Wait(5f);
 		Assert.Equal(1, GameController.GC.EnemyBCount);
+		Assert.True(coin.activeSelf);
+		Assert.Equal(0f, coin.transform.position.y, 1);
 
 		GameController.GC.PlayerCharacter.transform.position = new Vector3(3, 0, 7);
 		Level.Tap();
