@@ -114,6 +114,7 @@ public class Drum : MonoBehaviour
 			drumWater.y = -10.0f;
 
 			//static angular velocity
+			angleVelocity = Vector3.zero;
 			this.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
 			GetComponent<CapsuleCollider>().isTrigger = true;
 			break;

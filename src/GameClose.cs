@@ -92,6 +92,10 @@ public class GameClose : MonoBehaviour {
             Debug.Log("GameClose OnApplicationFocus = false");
             OnDataSave();
         }
+        else
+        {
+            dataSave = false;
+        }
     }
 
     void OnApplicationQuit()

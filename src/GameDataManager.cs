@@ -123,8 +123,14 @@ public static class GameDataManager {
         if (File.Exists (Application.persistentDataPath + "/PlayerData.dat")) {
             BinaryFormatter bf = new BinaryFormatter ();
             FileStream file = File.Open (Application.persistentDataPath + "/PlayerData.dat", FileMode.Open);
-            PlayerData data = (PlayerData)bf.Deserialize (file);
-            file.Close ();
+            PlayerData data;
+            try {
+                data = (PlayerData)bf.Deserialize (file);
+            } catch (System.Runtime.Serialization.SerializationException) {
+                return;
+            } finally {
+                file.Close ();
+            }
 
             DataManager dm = new DataManager();
 

@@ -58,7 +58,7 @@ public class NetworkCheck : MonoBehaviour
 						//to parse the entire html document feel free to 
 						//adjust (probably stay under 300)
 						char[] cs = new char[80];
-						sr.Read(cs, 0, cs.Length);
+						System.Array.Resize(ref cs, sr.Read(cs, 0, cs.Length));
 						foreach(char ch in cs)
 						{
 							html +=ch;

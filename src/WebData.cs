@@ -86,6 +86,7 @@ public class WebData : MonoBehaviour {
     }
     else {
       Debug.Log("WWW Error: " + www.error);
+      status = true;
     }
   }
 
@@ -95,7 +96,7 @@ public class WebData : MonoBehaviour {
     string[] strData = data.Split(','); // In this case lets split by comma.
     switch (state) {
       case (int)0:
-        if (strData.Length > 1) {
+        if (strData.Length > 11) {
           bool charecter;
           bool power;
           bool time;
@@ -204,7 +205,7 @@ public class WebData : MonoBehaviour {
   }
 
   string GetCode(string data) {
-    var md5Hasher = System.Security.Cryptography.MD5.Create();
+    using var md5Hasher = System.Security.Cryptography.MD5.Create();
     var hashed = md5Hasher.ComputeHash(System.Text.Encoding.ASCII.GetBytes(data));
     return System.BitConverter.ToString(hashed).Replace("-", string.Empty).ToLower();
   }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
@@ -44,7 +46,8 @@ public class MenuTests
 	}
 
 	// Job 1, online: with an earlier sign-in the player is signed in again (a new one registered
-	// with the phone's account) and a newer cloud save replaces the local one before the menu opens.
+	// with the phone's account) and a newer cloud save replaces the local one before the menu opens;
+	// it opens too when the game server cannot be reached.
 	[Fact]
 	public void StartUpOnlineSignsInAgainAndPullsTheCloudSave()
 	{
@@ -75,6 +78,12 @@ public class MenuTests
 		Game.Until(() => Application.loadedLevelName == "MainMenu");
 		Assert.True(GPGSManager.IsSignIn);
 		Assert.Equal(777, GameDataManager.CoinCount);
+
+		// The game server unreachable while the web is up: the pull fails and the menu still opens.
+		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+		Reload();
+		Game.Load("StartLogo");
+		Game.Until(() => Application.loadedLevelName == "MainMenu");
 		Game.NoErrors();
 	}
 
