@@ -1,4 +1,5 @@
 // Helpers for the level tests: a level started as the player starts it, and moves as a finger makes them.
+using System.Linq;
 using UnityEngine;
 
 public static class Level
@@ -27,6 +28,16 @@ public static class Level
 	public static GameObject Bomb(float x, float z, float y = 0f)
 	{
 		return (GameObject)Object.Instantiate(GameController.GC.PlayerCharacter.GetComponent<PlayerController>().Poop, new Vector3(x, y, z), Quaternion.identity);
+	}
+
+	// An enemy put on the coin at (-4, 2) of level 2, which it has picked up after one frame.
+	public static GameObject EnemyWithCoin(out GameObject coin)
+	{
+		coin = GameObject.FindGameObjectsWithTag("COIN").First(c => c.transform.position == new Vector3(-4, 0, 2));
+		GameObject enemy = (GameObject)Object.Instantiate(Game.Get<EnemyHome>("EnemyHome").Enemy, new Vector3(-4, 0.1f, 2), Quaternion.identity);
+		Engine.Step();
+		Xunit.Assert.False(coin.activeSelf);
+		return enemy;
 	}
 
 	public static void Near(float x, float z, Vector3 p) { Xunit.Assert.True(Mathf.Abs(p.x - x) < 0.2f && Mathf.Abs(p.z - z) < 0.2f, "player at " + p); }

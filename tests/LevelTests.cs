@@ -162,10 +162,7 @@ public class LevelTests
 		{
 			Level.Start(2, character, enemies: false);
 			GameController.GC.EnemySpeed = 0f;
-			GameObject coin = GameObject.FindGameObjectsWithTag("COIN").First(c => c.transform.position == new Vector3(-4, 0, 2));
-			GameObject enemy = (GameObject)Object.Instantiate(Game.Get<EnemyHome>("EnemyHome").Enemy, new Vector3(-4, 0.1f, 2), Quaternion.identity);
-			Engine.Step();
-			Assert.False(coin.activeSelf);
+			GameObject enemy = Level.EnemyWithCoin(out GameObject coin);
 			Level.Bomb(-4, 1);
 			Engine.Wait(3.2f);
 			Assert.Equal(character == 2 ? 1 : 0, GameDataManager.EnemyCount);
@@ -269,10 +266,7 @@ public class LevelTests
 		Assert.NotNull(Game.Find("BridgeGate"));
 		Engine.Wait(1f);
 		Assert.True(Game.Find("Plank").transform.localEulerAngles.x > 270f);
-		GameObject coin = GameObject.FindGameObjectsWithTag("COIN").First(c => c.transform.position == new Vector3(-4, 0, 2));
-		GameObject enemy = (GameObject)Object.Instantiate(Game.Get<EnemyHome>("EnemyHome").Enemy, new Vector3(-4, 0.1f, 2), Quaternion.identity);
-		Engine.Step();
-		Assert.False(coin.activeSelf);
+		GameObject enemy = Level.EnemyWithCoin(out GameObject coin);
 		enemy.transform.position = new Vector3(0, 0.1f, 6);
 		Engine.Wait(5f);
 		Assert.Equal(1, GameController.GC.EnemyBCount);
