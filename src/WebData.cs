@@ -5,12 +5,12 @@ using UnityEngine;
 public class WebData : MonoBehaviour {
   bool status;
   string Url = "https://game-server.example/Poopbomb/PoopBomb.php";
-  int Result = (int)-1;
+  int Result = -1;
   string strResult = string.Empty;
 
   public WWW Get(int state) {
     status = false;
-    Result = (int)-1;
+    Result = -1;
     WWW www = new WWW(Url);
     StartCoroutine(WaitForRequest(state, www));
     return www;
@@ -18,7 +18,7 @@ public class WebData : MonoBehaviour {
 
   public void Post(int state) {
     status = false;
-    Result = (int)-1;
+    Result = -1;
     WWWForm form = new WWWForm();
 
     Debug.Log("usid=" + GPGSManager.GetSignID());
@@ -31,7 +31,7 @@ public class WebData : MonoBehaviour {
     Debug.Log("NameCode=" + GetCode(DataNameTxt));
     form.AddField("NameCode", GetCode(DataNameTxt));
 
-    if ((int)state == (int)7) {
+    if (state == 7) {
       PlayerData pd = GameDataManager.GetData();
 
       form.AddField("Coins", pd.CoinCount);
@@ -91,11 +91,10 @@ public class WebData : MonoBehaviour {
   }
 
   int GetFieldData(int state, string data) {
-    int fd = (int)-1;
-    DataManager mDataManager = new DataManager();
+    int fd = -1;
     string[] strData = data.Split(','); // In this case lets split by comma.
     switch (state) {
-      case (int)0:
+      case 0:
         if (strData.Length > 11) {
           bool charecter;
           bool power;
@@ -150,17 +149,16 @@ public class WebData : MonoBehaviour {
             wpd = pd;
           }
 
-          DataManager mDM = new DataManager();
           GameDataManager.SetData(wpd);
-          fd = (int)1;
+          fd = 1;
         } else {
           Debug.Log("GetFieldData = " + data);
           if (strData[0] == "TRUE") {
             Debug.Log("New Use");
-            fd = (int)2;
+            fd = 2;
           } else {
             Debug.Log("Error");
-            fd = (int)(-1);
+            fd = -1;
           }
         }
         break;
@@ -179,15 +177,15 @@ public class WebData : MonoBehaviour {
           fd = (int)-1;// wait user call back
         }
         break;
-      case (int)7:
+      case 7:
         if (strData[0] == "TRUE") {
-          fd = (int)state;
+          fd = state;
         } else {
-          fd = (int)-1;// wait user call back
+          fd = -1;// wait user call back
         }
         break;
       default:
-        fd = (int)(-1);// wait user call back
+        fd = -1;// wait user call back
         break;
     }
     return fd;
