@@ -93,7 +93,7 @@ public class EnemyController : MonoBehaviour
 				agent.Stop();
 				agent.updatePosition = false;
 				
-				(GetComponent<CapsuleCollider>() as Collider).isTrigger = true;
+				GetComponent<CapsuleCollider>().isTrigger = true;
 				
 				// Sink target is 2 units below; WATER_MOVE compares the position exactly with it,
 				// which MoveTowards reaches exactly.
@@ -124,7 +124,7 @@ public class EnemyController : MonoBehaviour
 				agent.Stop();
 				agent.updatePosition = false;
 				
-				(GetComponent<CapsuleCollider>() as Collider).isTrigger = true;
+				GetComponent<CapsuleCollider>().isTrigger = true;
 				
 				enemyState = ENEMY_STATE.DIE_MOVE;
 				
@@ -252,8 +252,7 @@ public class EnemyController : MonoBehaviour
 				agent.Stop();
 				agent.updatePosition = false;	
 			
-				Vector3 a = transform.position + Vector3.back;
-				transform.LookAt(a);
+				transform.LookAt(transform.position + Vector3.back);
 			break;
 			
 			case "BRIDGEGATE" :

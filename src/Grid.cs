@@ -56,9 +56,6 @@ public class Grid : MonoBehaviour {
                 }
             }
         }
-
-        GameObject[] woodBox = GameObject.FindGameObjectsWithTag("WOOD");
-        GameObject[] IronBox = GameObject.FindGameObjectsWithTag("IRON");
     }
 
     void OnDrawGizmos() {
