@@ -57,7 +57,7 @@ public class HelpHand : MonoBehaviour {
                 int action = CheckHandAction();
                 // A bomb step also accepts a tap, because CheckHandAction never returns bomb. Only
                 // a positive result counts as a failure.
-                if (aniState[State] == action || (aniState[State] == 6 && action == 1))
+                if (aniState[State] == action || (aniState[State] == (int)ACTION.bomb && action == (int)ACTION.touch))
                     State++;
                 else if (action > 0)
                     fail++;
