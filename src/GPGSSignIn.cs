@@ -36,9 +36,9 @@ public class GPGSSignIn : MonoBehaviour
         {
             // Counts half-second intervals: even ones grow the scale and odd ones shrink it, at
             // 0.3 per second, so each swing is about 0.15.
-            int aa = (int)(stime / 0.5f);
+            int halfSeconds = (int)(stime / 0.5f);
 
-            if ((aa) % 2 == 0)
+            if (halfSeconds % 2 == 0)
             {
                 float scale_s = 0.3f * Time.deltaTime;
                 transform.localScale += new Vector3(scale_s, scale_s, scale_s);

@@ -18,18 +18,18 @@ public class GameBombTime : MonoBehaviour
     {
         // Truncation means the button is ready once stime drops below 1. stime keeps falling below
         // zero, so it is clamped for display, and 7.9 shows "07".
-        int aa = (int)stime;
-        if (aa <= 0)
+        int seconds = (int)stime;
+        if (seconds <= 0)
         {
-            aa = 0;
+            seconds = 0;
             TimeText.text = string.Empty;
             PoopImage.SetActive(true);
         }
         else
         {
-            TimeText.text = string.Format("{0:D2}", aa);
+            TimeText.text = string.Format("{0:D2}", seconds);
         }
-        if (aa <= 0)
+        if (seconds <= 0)
             poop = true;
 
         stime -= Time.deltaTime;

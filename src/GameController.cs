@@ -156,7 +156,7 @@ public class GameController : MonoBehaviour {
 
     public void OnStartGame()
     {
-        int num = 0;
+        int characterIndex = 0;
         if (GameDataManager.CurrentCharacter == 0)
         {
             //고른 캐릭터 개수체크
@@ -183,14 +183,14 @@ public class GameController : MonoBehaviour {
 
             //랜덤으로 선택되 캐릭터 번호 구하기
             int rand = Random.Range(0, arr.Length);
-            num = arr[rand] - 1;
+            characterIndex = arr[rand] - 1;
         }
         else
         {
-            num = GameDataManager.CurrentCharacter - 1;
+            characterIndex = GameDataManager.CurrentCharacter - 1;
         }
 
-        PlayerCharacter = Instantiate(Charaters[num], transform.position, Quaternion.identity) as GameObject;
+        PlayerCharacter = Instantiate(Charaters[characterIndex], transform.position, Quaternion.identity) as GameObject;
 
         //FINGER 연결
         GameObject HELPHAND = GameObject.FindGameObjectWithTag("HELPHAND");

@@ -65,8 +65,8 @@ public class GameMissionScreen : MonoBehaviour {
         {
             StringBuilder strTemp = new StringBuilder(xml.GetNode("missions_timelimit"));
             // The limit is divided by 60 without rounding, so 90 shows as "1.5" and 120 as "2".
-            float num = GameController.GC.MTime / 60f;
-            strTemp.Replace("#", num.ToString());
+            float minutes = GameController.GC.MTime / 60f;
+            strTemp.Replace("#", minutes.ToString());
             str += "◆" + strTemp.ToString() + "\n";
         } else {
             str += "◆" + xml.GetNode("missions_notimelimit") + "\n";

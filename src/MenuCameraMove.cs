@@ -137,8 +137,8 @@ public class MenuCameraMove : MonoBehaviour
 		float	x	= pos.x;
 		// The cast applies to x before the division, so this is integer division.
 		int		j	= (int)x / 3;
-		float	y	= x - j * 3;
-		if(y > 1.5f)	j++;
+		float	remainder	= x - j * 3;
+		if(remainder > 1.5f)	j++;
 		pos.x		= j * 3;
 		transform.position	= pos;
 	}

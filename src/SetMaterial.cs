@@ -20,14 +20,14 @@ public class SetMaterial : MonoBehaviour {
 		
 		mts [1] = new Material (Shader.Find ("Diffuse"));
 		mts [1].mainTexture = GetComponent<Renderer>().sharedMaterials[1].mainTexture;
-		float o = v.y;
-		float t = v.x;
+		float tileX = v.y;
+		float tileY = v.x;
 		// Side swaps the tiling axes of the second material only.
 		if (side) {
-			o = v.x;
-			t = v.y;
+			tileX = v.x;
+			tileY = v.y;
 		}
-		mts[1].mainTextureScale = new Vector2(o, t);
+		mts[1].mainTextureScale = new Vector2(tileX, tileY);
 		mts [1].color = GetComponent<Renderer>().sharedMaterials[1].color;
 
 		GetComponent<Renderer>().sharedMaterials = mts;
