@@ -5,7 +5,7 @@ using Xunit;
 
 public class EndTests
 {
-	// Job 21: the mission met gives the finish screen; time over gives the fail screen; the time
+	// The mission met gives the finish screen; time over gives the fail screen; the time
 	// left is shown.
 	[Fact]
 	public void MissionMetFinishesAndTimeOverFails()
@@ -70,7 +70,7 @@ public class EndTests
 		Game.NoErrors();
 	}
 
-	// Job 22: pause stops time and a second press resumes it.
+	// Pause stops time and a second press resumes it.
 	[Fact]
 	public void PauseStopsAndResumesTime()
 	{
@@ -87,7 +87,7 @@ public class EndTests
 		Game.NoErrors();
 	}
 
-	// Job 23: the camera follows the player inside its area.
+	// The camera follows the player inside its area.
 	[Fact]
 	public void TheCameraFollowsThePlayerInsideItsArea()
 	{
@@ -108,7 +108,7 @@ public class EndTests
 		Game.NoErrors();
 	}
 
-	// Job 24: each step of the tutorial hand is shown, the right gesture moves on and the last one
+	// Each step of the tutorial hand is shown, the right gesture moves on and the last one
 	// removes the hand; a wrong gesture removes it at once.
 	[Fact]
 	public void TheTutorialHandFollowsTheRightGestures()
@@ -140,7 +140,7 @@ public class EndTests
 		Game.NoErrors();
 	}
 
-	// Job 25: finish shows the counts; the tally adds level coins, enemies x5, homes x10, wood x2,
+	// Finish shows the counts; the tally adds level coins, enemies x5, homes x10, wood x2,
 	// saves and unlocks the next level; next opens the gift screen.
 	[Fact]
 	public void TheTallyAddsTheBonusesSavesAndUnlocksTheNextLevel()

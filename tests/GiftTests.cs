@@ -6,7 +6,7 @@ using Xunit;
 
 public class GiftTests
 {
-	// Job 26: coins shown; the chest's time left until 20 minutes have passed, then ready; the
+	// Coins shown; the chest's time left until 20 minutes have passed, then ready; the
 	// draw offered from 200 coins; the ad button hidden offline; next opens the menu.
 	[Fact]
 	public void GiftScreenShowsCoinsTheChestTimeAndTheDraw()
@@ -36,7 +36,7 @@ public class GiftTests
 		Game.NoErrors();
 	}
 
-	// Job 27: the lid opens, coins appear, 60-119 coins are added with the sum shown, and back to
+	// The lid opens, coins appear, 60-119 coins are added with the sum shown, and back to
 	// the gift screen.
 	[Fact]
 	public void TheChestOpensAndAddsCoins()
@@ -62,7 +62,7 @@ public class GiftTests
 		Game.NoErrors();
 	}
 
-	// Job 28: 200 coins paid, the machine runs, a prize is shown and recorded; draw again.
+	// 200 coins paid, the machine runs, a prize is shown and recorded; draw again.
 	[Fact]
 	public void TheDrawTakes200CoinsAndShowsAPrize()
 	{
@@ -131,7 +131,7 @@ public class GiftTests
 		Game.NoErrors();
 	}
 
-	// Job 29: the banner is asked for after a level ends; the ad button has the device show an
+	// The banner is asked for after a level ends; the ad button has the device show an
 	// interstitial, and when it closes 70-179 coins are added and the button hides.
 	[Fact]
 	public void TheAdButtonShowsAnInterstitialAndPaysWhenItCloses()

@@ -5,7 +5,7 @@ using Xunit;
 
 public class LevelTests
 {
-	// Job 15: mission text from the level's goals; a bomb pressed before OK is logged and play
+	// Mission text from the level's goals; a bomb pressed before OK is logged and play
 	// goes on; OK places the chosen character and starts the enemy homes.
 	[Fact]
 	public void OkPlacesTheChosenCharacterAndStartsTheEnemyHomes()
@@ -47,7 +47,7 @@ public class LevelTests
 		Game.NoErrors();
 	}
 
-	// Job 16: a tap hops one tile forward, a swipe turns and hops; idle without a tutorial the
+	// A tap hops one tile forward, a swipe turns and hops; idle without a tutorial the
 	// player jumps on the spot.
 	[Fact]
 	public void ATapHopsForwardASwipeTurnsAndIdleJumps()
@@ -88,7 +88,7 @@ public class LevelTests
 		Game.NoErrors();
 	}
 
-	// Job 17 and 18: a bomb drops and the cooldown counts down; after the fuse the blast breaks the
+	// A bomb drops and the cooldown counts down; after the fuse the blast breaks the
 	// wood in reach and counts it; hopping onto a coin collects it once.
 	[Fact]
 	public void ABombBreaksTheWoodInReachAndCoinsAreCollected()
@@ -175,7 +175,7 @@ public class LevelTests
 		Game.NoErrors();
 	}
 
-	// Job 19: homes spawn within the screen cap and the pool; enemies chase the player and kill it
+	// Homes spawn within the screen cap and the pool; enemies chase the player and kill it
 	// on touch; when the game stops they go home.
 	[Fact]
 	public void EnemiesSpawnWithinTheCapChaseAndKill()
@@ -204,7 +204,7 @@ public class LevelTests
 		Game.NoErrors();
 	}
 
-	// Job 20: water sinks the player and the level fails.
+	// Water sinks the player and the level fails.
 	[Fact]
 	public void WaterSinksThePlayer()
 	{

@@ -12,7 +12,7 @@ public class MenuTests
 {
 	static void Reload() { Game.Restore(typeof(GameDataManager)); }
 
-	// Job 1, offline: the save is read, the reminder scheduled and stamped, then the menu opens,
+	// Offline: the save is read, the reminder scheduled and stamped, then the menu opens,
 	// an earlier sign-in too; a passed reminder time makes the gift ready; with notifications off
 	// nothing is scheduled.
 	[Fact]
@@ -45,7 +45,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 1, online: with an earlier sign-in the player is signed in again (a new one registered
+	// Online: with an earlier sign-in the player is signed in again (a new one registered
 	// with the phone's account) and a newer cloud save replaces the local one before the menu opens;
 	// it opens too when the game server cannot be reached.
 	[Fact]
@@ -87,7 +87,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 3: English texts, Korean on a Korean system.
+	// English texts, Korean on a Korean system.
 	[Fact]
 	public void TextsAreKoreanOnAKoreanSystem()
 	{
@@ -104,7 +104,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 4: a swipe scrolls the carousel and it snaps; the centre item grows and shows its name;
+	// A swipe scrolls the carousel and it snaps; the centre item grows and shows its name;
 	// an owned one is selected and spins on the main screen.
 	[Fact]
 	public void SwipingTheCarouselSnapsAndConfirmsAnOwnedCharacter()
@@ -155,7 +155,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 5: counts shown; an owned power is selected with its reach; none stays; no slot past
+	// Counts shown; an owned power is selected with its reach; none stays; no slot past
 	// the last item.
 	[Fact]
 	public void PowerChoiceShowsCountsAndSelectsAnOwnedItem()
@@ -179,7 +179,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 6: the same for fuse items, shown as seconds.
+	// The same for fuse items, shown as seconds.
 	[Fact]
 	public void TimeChoiceShowsCountsAndSelectsAnOwnedItem()
 	{
@@ -201,7 +201,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 7: the panel slides open and closed; sound off silences sounds; notifications off
+	// The panel slides open and closed; sound off silences sounds; notifications off
 	// cancels the reminder on the device and on schedules it again.
 	[Fact]
 	public void OptionsSlideAndSwitchSoundAndNotifications()
@@ -243,7 +243,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 8: the back key slides the close window in; closing from the menu saves, signs out and
+	// The back key slides the close window in; closing from the menu saves, signs out and
 	// quits; another choice slides it out.
 	[Fact]
 	public void BackKeyInTheMenuClosesSavingAndSigningOut()
@@ -270,7 +270,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 8: closing from a level uses up the chosen bomb items and returns to the menu.
+	// Closing from a level uses up the chosen bomb items and returns to the menu.
 	[Fact]
 	public void ClosingALevelUsesTheBombItemsAndReturnsToTheMenu()
 	{
@@ -290,7 +290,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 9: online a press signs in and pulls the cloud save (a new player), dimming the button;
+	// Online a press signs in and pulls the cloud save (a new player), dimming the button;
 	// a second press signs out.
 	[Fact]
 	public void SignInButtonSignsInPullsAndSignsOut()
@@ -335,7 +335,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 13: a button per level, unlocked up to the reached level; swipes scroll and snap; an
+	// A button per level, unlocked up to the reached level; swipes scroll and snap; an
 	// unlocked level opens the loading screen for it, a locked one does nothing.
 	[Fact]
 	public void LevelSelectUnlocksUpToTheReachedLevelAndOpensIt()
@@ -374,7 +374,7 @@ public class MenuTests
 		Game.NoErrors();
 	}
 
-	// Job 14: the chosen level loads after 1.5 s, the main menu after 5 s.
+	// The chosen level loads after 1.5 s, the main menu after 5 s.
 	[Fact]
 	public void TheLoadingScreenOpensTheLevelAfterOneAndAHalfSecondsAndTheMenuAfterFive()
 	{

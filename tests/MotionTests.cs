@@ -3,7 +3,7 @@ using Xunit;
 
 public class MotionTests
 {
-	// Job 30: noise values vary smoothly and stay bounded, in Perlin, SmoothRandom and the bolt.
+	// Noise values vary smoothly and stay bounded, in Perlin, SmoothRandom and the bolt.
 	[Fact]
 	public void NoiseVariesSmoothlyAndStaysBounded()
 	{
@@ -42,7 +42,7 @@ public class MotionTests
 		Game.NoErrors();
 	}
 
-	// Job 31: the arc mover goes from one point to the other along an arc in journeyTime.
+	// The arc mover goes from one point to the other along an arc in journeyTime.
 	[Fact]
 	public void TheArcMoverTravelsAlongAnArc()
 	{
@@ -59,7 +59,7 @@ public class MotionTests
 		Game.NoErrors();
 	}
 
-	// Job 32: blocks and the floor get copied materials tiled to their scale.
+	// Blocks and the floor get copied materials tiled to their scale.
 	[Fact]
 	public void MaterialsAreCopiedAndTiledToTheScale()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class SaveTests
 {
-	// Job 2: losing focus in the menu writes the save encoded; it reads back equal.
+	// Losing focus in the menu writes the save encoded; it reads back equal.
 	[Fact]
 	public void FocusLostSavesAndTheSaveReadsBackEqual()
 	{

@@ -19,7 +19,7 @@ public class ServiceTests
 		Game.Until(() => web.GetStatus());
 	}
 
-	// Job 11: texts and prices; buying asks for sign-in first; the unpaid store answers with the
+	// Texts and prices; buying asks for sign-in first; the unpaid store answers with the
 	// localized error and its code.
 	[Fact]
 	public void ShopShowsPricesAsksForSignInAndAnswersUnpaid()
@@ -87,7 +87,7 @@ public class ServiceTests
 		Game.NoErrors();
 	}
 
-	// Job 12: a new player is registered; the save is pushed when focus is lost; an older server
+	// A new player is registered; the save is pushed when focus is lost; an older server
 	// save leaves the local one and a newer one replaces it, keeping the local settings and enemy
 	// count; purchase checks answer per product; FALSE fails.
 	[Fact]
@@ -134,7 +134,7 @@ public class ServiceTests
 		Game.NoErrors();
 	}
 
-	// Job 10: after a finished level the high score is reported; the screens are asked for; the
+	// After a finished level the high score is reported; the screens are asked for; the
 	// menu's medal button unlocks an achievement and the list shows it.
 	[Fact]
 	public void AFinishedLevelReportsTheHighScoreAndTheAchievementsShow()
